@@ -1,0 +1,17 @@
+using R_Go_Tools.R_Go_Break.Application.Services;
+
+namespace TelroRo.ViewModels
+{
+    /// <summary>
+    /// Holds the health monitor only; it exposes no members of its own.
+    /// </summary>
+    public class PopupViewModel : BaseViewModel
+    {
+        private readonly IHealthMonitor _healthMonitor;
+
+        public PopupViewModel(IHealthMonitor healthMonitor)
+        {
+            _healthMonitor = healthMonitor;
+        }
+    }
+}

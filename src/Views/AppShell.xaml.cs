@@ -1,0 +1,54 @@
+namespace TelroRo.Views;
+
+public partial class AppShell : Shell
+{
+    /// <summary>
+    /// InitializeComponent runs here rather than in a constructor, so named elements such as Header
+    /// are null until the shell first appears.
+    /// </summary>
+    protected override void OnAppearing()
+    {
+        InitializeComponent();
+
+        base.OnAppearing();
+    }
+
+    private async void PageNavigation_Tapped(object sender, TappedEventArgs e)
+    {
+        // Only taps on a flyout Frame whose BindingContext is a ShellItem navigate; any other
+        // sender is ignored.
+        if (sender is Frame frame && frame.BindingContext is ShellItem selectedItem)
+        {
+            // Geen CurrentItem zetten! Shell doet dat zelf na GoToAsync
+            switch (selectedItem.StyleId)
+            {
+                case "DashboardTab":
+                    await Shell.Current.GoToAsync("//Dashboard");
+                    break;
+                case "StatisticsTab":
+                    await Shell.Current.GoToAsync("//Statistics");
+                    break;
+                case "HealthyHabbitsCoachTab":
+                    await Shell.Current.GoToAsync("//HealthyHabitsCoach");
+                    break;
+                case "FitCoachTab":
+                    await Shell.Current.GoToAsync("//FitCoach");
+                    break;
+                case "SitStandCoachTab":
+                    await Shell.Current.GoToAsync("//SitStandCoach");
+                    break;
+                case "SettingsTab":
+                    await Shell.Current.GoToAsync("//Settings");
+                    break;
+                default:
+                    // An unmapped StyleId falls back to the dashboard, yet the header still shows
+                    // the tapped item's title.
+                    Serilog.Log.Warning("Unkown page " + selectedItem.Title);
+                    await Shell.Current.GoToAsync("//Dashboard");
+                    break;
+            }
+            // Runs after the awaited navigation completes.
+            Header.HeaderName = selectedItem.Title;
+        }
+    }
+}
