@@ -1,4 +1,4 @@
-using R_Go_Tools.R_Go_Break.Domain.Entities.BreakMessages;
+using BrimeVia_Tools.BrimeVia_Break.Domain.Entities.BreakMessages;
 using TelroRo.ViewModels;
 
 namespace TelroRo.Models

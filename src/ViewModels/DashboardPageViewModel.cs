@@ -132,11 +132,11 @@ namespace TelroRo.ViewModels
             // Determine screen dimensions for the window sizing and positioning
             try
             {
-                // MainDisplayInfo reports pixels, while popup X and Y are set from these values
-                // directly; on a display with a density above 1 the bottom-right placement lands
-                // off-screen unless the units match.
-                _screenWidth = DeviceDisplay.Current.MainDisplayInfo.Width;
-                _screenHeight = DeviceDisplay.Current.MainDisplayInfo.Height;
+                // MainDisplayInfo reports pixels, while popup X and Y are in device-independent
+                // units, so the size is divided by the density.
+                var displayInfo = DeviceDisplay.Current.MainDisplayInfo;
+                _screenWidth = displayInfo.Width / displayInfo.Density;
+                _screenHeight = displayInfo.Height / displayInfo.Density;
             }
             catch
             {
@@ -156,36 +156,34 @@ namespace TelroRo.ViewModels
                 return;
             }
 
-            MainThread.BeginInvokeOnMainThread(() =>
+            Microsoft.Maui.Controls.Application.Current.Dispatcher.Dispatch(() =>
             {
                 try
                 {
                     Microsoft.Maui.Controls.Application.Current.CloseWindow(popupWindow);
-                    // Cleared only after a successful close, so a popup can open again; if
-                    // CloseWindow throws, the reference stays set and later micro break popups are
-                    // refused.
-                    popupWindow = null;
                 }
                 catch (Exception ex)
                 {
                     Serilog.Log.Error(ex, "Error closing popup window");
                 }
+                // Cleared even when CloseWindow throws, so a later popup can open.
+                popupWindow = null;
             });
         }
 
         private void OnShowMicrobreakWindow(object sender, BreakPopupEventArgs e)
         {
-            // The null check runs on the calling thread, but popupWindow is only assigned later on
-            // the main thread, so two advice events close together can both pass this check.
-            if (popupWindow != null)
-            {
-                Serilog.Log.Error("A popup window is already active");
-                return;
-            }
-
             // Show popup of type microbreak
-            MainThread.BeginInvokeOnMainThread(() =>
+            Microsoft.Maui.Controls.Application.Current.Dispatcher.Dispatch(() =>
             {
+                // The check runs on the main thread, where popupWindow is assigned, so two advice
+                // events close together cannot both pass it.
+                if (popupWindow != null)
+                {
+                    Serilog.Log.Error("A popup window is already active");
+                    return;
+                }
+
                 // Now create the window (only if a window is not yet active)
                 popupWindow = new Microsoft.Maui.Controls.Window
                 {
@@ -203,16 +201,18 @@ namespace TelroRo.ViewModels
             });
         }
 
-        /// <summary>
-        /// Unlike the micro break handler, this does not check popupWindow first, so it replaces
-        /// the reference and any popup already open can no longer be closed through
-        /// OnBreakAdviceFollowed.
-        /// </summary>
         private void OnShowMacrobreakWindow(object sender, BreakPopupEventArgs e)
         {
             // Show popup of type macrobreak
-            MainThread.BeginInvokeOnMainThread(() =>
+            Microsoft.Maui.Controls.Application.Current.Dispatcher.Dispatch(() =>
             {
+                // As for the micro break, a popup already open is kept, so it can still be closed.
+                if (popupWindow != null)
+                {
+                    Serilog.Log.Error("A popup window is already active");
+                    return;
+                }
+
                 // Now create the window
                 popupWindow = new Microsoft.Maui.Controls.Window
                 {
@@ -236,7 +236,7 @@ namespace TelroRo.ViewModels
         private void OnUpdateTotalTime(object sender, EventArgs e)
         {
             // Force Main thread for UI updates
-            MainThread.InvokeOnMainThreadAsync(() =>
+            Microsoft.Maui.Controls.Application.Current.Dispatcher.DispatchAsync(() =>
             {
                 // Refresh the total working time card
                 UpdateWorkingTimeHealthCard();

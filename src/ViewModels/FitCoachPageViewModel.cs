@@ -5,7 +5,6 @@ using BrimeVia_Tools.BrimeVia_Break.Domain.Entities.BreakMessages;
 using BrimeVia_Tools.BrimeVia_Break.Domain.Entities.Licensing;
 using BrimeVia_Tools.BrimeVia_Break.Domain.Languages;
 using BrimeVia_Tools.BrimeVia_Break.Infrastructure.Interfaces;
-using TelroRo.Events;
 using TelroRo.Models;
 using Serilog;
 using System.Windows.Input;

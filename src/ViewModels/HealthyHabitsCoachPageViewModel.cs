@@ -1,5 +1,5 @@
-using R_Go_Tools.R_Go_Break.Domain.Entities.BreakMessages;
-using R_Go_Tools.R_Go_Break.Infrastructure.Interfaces;
+using BrimeVia_Tools.BrimeVia_Break.Domain.Entities.BreakMessages;
+using BrimeVia_Tools.BrimeVia_Break.Infrastructure.Interfaces;
 using Serilog;
 using System.Windows.Input;
 
@@ -39,7 +39,7 @@ namespace TelroRo.ViewModels
             Log.Information($"Init break coach page");
             PreviousMessageAdviceNumberCommand = new Command(PreviousMessageAdviceNumberCommandExecute);
             NextMessageAdviceNumberCommand = new Command(NextMessageAdviceNumberCommandExecute);
-            SetDefaultBreakCoachMessage();
+            UpdateBreakMessageAsync();
         }
 
         /// <summary>

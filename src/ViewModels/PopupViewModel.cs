@@ -1,4 +1,4 @@
-using R_Go_Tools.R_Go_Break.Application.Services;
+using BrimeVia_Tools.BrimeVia_Break.Application.Services;
 
 namespace TelroRo.ViewModels
 {

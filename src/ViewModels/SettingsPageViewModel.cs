@@ -1,11 +1,11 @@
 using CommunityToolkit.Mvvm.Input;
-using R_Go_Tools.R_Go_Break.Application.Coaches;
-using R_Go_Tools.R_Go_Break.Application.Licensing;
-using R_Go_Tools.R_Go_Break.Application.Services;
-using R_Go_Tools.R_Go_Break.Domain.Configuration;
-using R_Go_Tools.R_Go_Break.Domain.Entities;
-using R_Go_Tools.R_Go_Break.Domain.Entities.BreakTimers;
-using R_Go_Tools.R_Go_Break.Infrastructure.Interfaces;
+using BrimeVia_Tools.BrimeVia_Break.Application.Coaches;
+using BrimeVia_Tools.BrimeVia_Break.Application.Licensing;
+using BrimeVia_Tools.BrimeVia_Break.Application.Services;
+using BrimeVia_Tools.BrimeVia_Break.Domain.Configuration;
+using BrimeVia_Tools.BrimeVia_Break.Domain.Entities;
+using BrimeVia_Tools.BrimeVia_Break.Domain.Entities.BreakTimers;
+using BrimeVia_Tools.BrimeVia_Break.Infrastructure.Interfaces;
 using System.Windows.Input;
 
 namespace TelroRo.ViewModels
@@ -59,6 +59,10 @@ namespace TelroRo.ViewModels
             MacrobreakApplyCommand = new Command(MacrobreakApplyCommandExecute);
             MacrobreakDefaultCommand = new Command(MacrobreakDefaultCommandExecute);
             ActivationCodeApplyCommand = new Command(ActivationCodeApplyCommandExecute);
+            MouseButtonChangedCommand = new RelayCommand<object>(MouseButtonChangedCommandExecute);
+            SetLedToGreenCommand = new Command(SetLedToGreenCommandExecute);
+            SetLedToOrangeCommand = new Command(SetLedToOrangeCommandExecute);
+            SetLedToRedCommand = new Command(SetLedToRedCommandExecute);
 
             InitializeSettingsPage();
         }
@@ -67,16 +71,15 @@ namespace TelroRo.ViewModels
 
         /// <summary>
         /// Loads both break timers, the licence text, the mouse button mappings and the popup flag.
-        /// Runs from the constructor as async void, so the page can bind before it finishes, and
-        /// the mouse and LED commands are null until then.
+        /// Runs from the constructor as async void, so the page can bind before it finishes.
         /// </summary>
         private async void InitializeSettingsPage()
         {
             var microbreakConfig = await _configurationRepository.ReadAsync<HealthTimerConfig>(ConfigType.Microbreak);
             if (microbreakConfig != null)
             {
-                // Writes fields directly, bypassing the 1 to 240 check in the setters and raising
-                // no change notification. For example 1800 seconds becomes 30 minutes.
+                // Writes fields directly, bypassing the 1 to 240 check in the setters; the change
+                // is notified below. For example 1800 seconds becomes 30 minutes.
                 _microbreakTime = microbreakConfig.MaxWorkTimeInSeconds / 60; // convert to minutes
                 // The break duration is kept as stored, with no unit conversion.
                 _microbreakDuration = microbreakConfig.MinimalDurationOfBreak;
@@ -96,31 +99,30 @@ namespace TelroRo.ViewModels
             {
                 SetMacrobreakDefaults();
             }
+            OnPropertyChanged(nameof(MicrobreakTime));
+            OnPropertyChanged(nameof(MicrobreakDuration));
+            OnPropertyChanged(nameof(MacrobreakTime));
+            OnPropertyChanged(nameof(MacrobreakDuration));
 
             _activationCode = _licenseValidator.ActivationCode;
             UpdateLicenseInformation();
 
-            MouseButtonChangedCommand = new RelayCommand<object>(MouseButtonChangedCommandExecute);
-            InitMouseButtonDefault(RightMouseButtonSelection, R_Go_Tools.R_Go_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.RightButton);
-            InitMouseButtonDefault(ScrollWheelButtonSelection, R_Go_Tools.R_Go_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.ScrollWheelButton);
-            InitMouseButtonDefault(MouseButton1Selection, R_Go_Tools.R_Go_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.ExtendedButton1);
-            InitMouseButtonDefault(MouseButton2Selection, R_Go_Tools.R_Go_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.ExtendedButton2);
+            InitMouseButtonDefault(RightMouseButtonSelection, BrimeVia_Tools.BrimeVia_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.RightButton);
+            InitMouseButtonDefault(ScrollWheelButtonSelection, BrimeVia_Tools.BrimeVia_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.ScrollWheelButton);
+            InitMouseButtonDefault(MouseButton1Selection, BrimeVia_Tools.BrimeVia_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.ExtendedButton1);
+            InitMouseButtonDefault(MouseButton2Selection, BrimeVia_Tools.BrimeVia_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.ExtendedButton2);
 
             // A missing popup setting reads as off.
             _enablePopup = await _configurationRepository.ReadAsync<bool?>(ConfigType.EnablePopup) ?? false;
-
-            SetLedToGreenCommand = new Command(SetLedToGreenCommandExecute);
-            SetLedToOrangeCommand = new Command(SetLedToOrangeCommandExecute);
-            SetLedToRedCommand = new Command(SetLedToRedCommandExecute);
         }
 
         /// <summary>
-        /// A 30 minute work period followed by a 300 unit break. 300 is outside the 1 to 240 range,
-        /// so the MacrobreakDuration setter rejects it and keeps the old value.
+        /// A 30 minute work period followed by a 300 unit break. 300 is outside the 1 to 240 range
+        /// of the MacrobreakDuration setter, so the default is written past it.
         /// </summary>
         private void SetMacrobreakDefaults()
         {
-            MacrobreakDuration = 300;
+            SetProperty(ref _macrobreakDuration, 300, nameof(MacrobreakDuration));
             MacrobreakTime = 30;
         }
 
@@ -331,26 +333,26 @@ namespace TelroRo.ViewModels
         /// Starts the selection from the mapping the converter service holds; a missing mapping
         /// falls back to an empty name and the enum's default action.
         /// </summary>
-        private void InitMouseButtonDefault(ButtonTypeView buttonTypeView, R_Go_Tools.R_Go_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType buttonType)
+        private void InitMouseButtonDefault(ButtonTypeView buttonTypeView, BrimeVia_Tools.BrimeVia_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType buttonType)
         {
             buttonTypeView.BrimeViaType = buttonType;
             buttonTypeView.Name = _converterService.ToString(buttonType) ?? string.Empty;
-            buttonTypeView.Type = _converterService.ToType(buttonType) ?? new R_Go_Tools.R_Go_Break.Domain.Entities.KeyMouseEvents.UserActionType();
+            buttonTypeView.Type = _converterService.ToType(buttonType) ?? new BrimeVia_Tools.BrimeVia_Break.Domain.Entities.KeyMouseEvents.UserActionType();
         }
 
         public ICommand MouseButtonChangedCommand { get; private set; }
-        public System.Collections.ObjectModel.ObservableCollection<ButtonTypeView> RightMouseButtonActions => GetMouseButtonActions(R_Go_Tools.R_Go_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.RightButton);
-        public System.Collections.ObjectModel.ObservableCollection<ButtonTypeView> ScrollWheelButtonActions => GetMouseButtonActions(R_Go_Tools.R_Go_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.ScrollWheelButton);
-        public System.Collections.ObjectModel.ObservableCollection<ButtonTypeView> MouseButton1Actions => GetMouseButtonActions(R_Go_Tools.R_Go_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.ExtendedButton1);
-        public System.Collections.ObjectModel.ObservableCollection<ButtonTypeView> MouseButton2Actions => GetMouseButtonActions(R_Go_Tools.R_Go_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.ExtendedButton2);
+        public System.Collections.ObjectModel.ObservableCollection<ButtonTypeView> RightMouseButtonActions => GetMouseButtonActions(BrimeVia_Tools.BrimeVia_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.RightButton);
+        public System.Collections.ObjectModel.ObservableCollection<ButtonTypeView> ScrollWheelButtonActions => GetMouseButtonActions(BrimeVia_Tools.BrimeVia_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.ScrollWheelButton);
+        public System.Collections.ObjectModel.ObservableCollection<ButtonTypeView> MouseButton1Actions => GetMouseButtonActions(BrimeVia_Tools.BrimeVia_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.ExtendedButton1);
+        public System.Collections.ObjectModel.ObservableCollection<ButtonTypeView> MouseButton2Actions => GetMouseButtonActions(BrimeVia_Tools.BrimeVia_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType.ExtendedButton2);
         /// <summary>
         /// Every action type is offered for every button. A new list is built on each property
         /// read, so the bound items are not the same instances across reads.
         /// </summary>
-        private System.Collections.ObjectModel.ObservableCollection<ButtonTypeView> GetMouseButtonActions(R_Go_Tools.R_Go_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType brimeViaMouseButtonType)
+        private System.Collections.ObjectModel.ObservableCollection<ButtonTypeView> GetMouseButtonActions(BrimeVia_Tools.BrimeVia_Break.Domain.Entities.KeyMouseEvents.BrimeViaMouseButtonType brimeViaMouseButtonType)
         {
-            var actions = Enum.GetValues(typeof(R_Go_Tools.R_Go_Break.Domain.Entities.KeyMouseEvents.UserActionType))
-                                .Cast<R_Go_Tools.R_Go_Break.Domain.Entities.KeyMouseEvents.UserActionType>()
+            var actions = Enum.GetValues(typeof(BrimeVia_Tools.BrimeVia_Break.Domain.Entities.KeyMouseEvents.UserActionType))
+                                .Cast<BrimeVia_Tools.BrimeVia_Break.Domain.Entities.KeyMouseEvents.UserActionType>()
                                 .Select(o => new ButtonTypeView
                                 {
                                     BrimeViaType = brimeViaMouseButtonType,

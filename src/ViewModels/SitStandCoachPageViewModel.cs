@@ -1,6 +1,6 @@
-using R_Go_Tools.R_Go_Break.Application.Services;
-using R_Go_Tools.R_Go_Break.Domain.Configuration;
-using R_Go_Tools.R_Go_Break.Domain.Entities;
+using BrimeVia_Tools.BrimeVia_Break.Application.Services;
+using BrimeVia_Tools.BrimeVia_Break.Domain.Configuration;
+using BrimeVia_Tools.BrimeVia_Break.Domain.Entities;
 using System.Windows.Input;
 
 namespace TelroRo.ViewModels
@@ -26,6 +26,15 @@ namespace TelroRo.ViewModels
         private void OnUpdateDeskType(object? sender, EventArgs e)
         {
             UpdateDesckConnectedStatus();
+        }
+
+        /// <summary>
+        /// Shows whether the desk service has found a desk, and which.
+        /// </summary>
+        private void UpdateDesckConnectedStatus()
+        {
+            IsDeskDetected = _deskService.IsDeskDetected;
+            DeskDetectedText = IsDeskDetected ? $"Desk detected: {_deskService.DeskName}" : "No desk detected";
         }
 
         public bool IsDeskDetected

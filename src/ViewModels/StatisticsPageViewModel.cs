@@ -1,6 +1,6 @@
-using R_Go_Tools.R_Go_Break.Application.DataAnalysis;
-using R_Go_Tools.R_Go_Break.Application.Helpers;
-using R_Go_Tools.R_Go_Break.Domain.Entities.Statistics;
+using BrimeVia_Tools.BrimeVia_Break.Application.DataAnalysis;
+using BrimeVia_Tools.BrimeVia_Break.Application.Helpers;
+using BrimeVia_Tools.BrimeVia_Break.Domain.Entities.Statistics;
 using TelroRo.Models;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
@@ -126,17 +126,17 @@ namespace TelroRo.ViewModels
         }
 
         /// <summary>
-        /// Async void: a quick second change can start a new load before the earlier one ends, and
-        /// both add rows to the same collection.
+        /// Async void: a quick second change can start a new load before the earlier one ends; the
+        /// rows are cleared only once the data has been read, so the last load's rows stay.
         /// </summary>
         public async void UpdateChartData()
         {
-            BarChartData.Clear();
             // The interval has to be set before asking for the period, because the period depends
             // on it.
             _statisticsProvider.SetInterval(_intervalType);
             (DateTime start, DateTime end) = _statisticsProvider.GetPeriodBasedOnDate(_selectedDateTime);
             await _statisticsProvider.PopulateDeviceUsageAsync(_relativeDataView, start, end);
+            BarChartData.Clear();
 
             switch (_chartType)
             {
@@ -157,7 +157,7 @@ namespace TelroRo.ViewModels
         {
             var labels = _statisticsProvider.Labels;
             var mouseData = _statisticsProvider.MouseData;
-            var keyboardData = _statisticsProvider.MouseData;
+            var keyboardData = _statisticsProvider.KeyboardData;
 
             // Rows go only up to the shortest series, so an unequal length drops the surplus
             // rather than throwing.

@@ -3,14 +3,12 @@ namespace TelroRo.Views;
 public partial class AppShell : Shell
 {
     /// <summary>
-    /// InitializeComponent runs here rather than in a constructor, so named elements such as Header
-    /// are null until the shell first appears.
+    /// InitializeComponent runs once, here, so named elements such as Header exist from the start.
     /// </summary>
-    protected override void OnAppearing()
+    public AppShell()
     {
         InitializeComponent();
-
-        base.OnAppearing();
+        Header.HeaderName = CurrentItem.Title;
     }
 
     private async void PageNavigation_Tapped(object sender, TappedEventArgs e)
@@ -41,14 +39,12 @@ public partial class AppShell : Shell
                     await Shell.Current.GoToAsync("//Settings");
                     break;
                 default:
-                    // An unmapped StyleId falls back to the dashboard, yet the header still shows
-                    // the tapped item's title.
                     Serilog.Log.Warning("Unkown page " + selectedItem.Title);
                     await Shell.Current.GoToAsync("//Dashboard");
                     break;
             }
             // Runs after the awaited navigation completes.
-            Header.HeaderName = selectedItem.Title;
+            Header.HeaderName = CurrentItem.Title;
         }
     }
 }

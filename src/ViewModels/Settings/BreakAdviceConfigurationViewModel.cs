@@ -1,5 +1,5 @@
-using R_Go_Tools.R_Go_Break.Application.Services;
-using R_Go_Tools.R_Go_Break.Domain.Entities.BreakMessages;
+using BrimeVia_Tools.BrimeVia_Break.Application.Services;
+using BrimeVia_Tools.BrimeVia_Break.Domain.Entities.BreakMessages;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 

@@ -1,4 +1,4 @@
-using DralaRio.BrimeVia_Break.Application.Coaches;
+using BrimeVia_Tools.BrimeVia_Break.Application.Coaches;
 
 namespace TelroRo.Views.Popups;
 

@@ -1,0 +1,7 @@
+namespace BrimeVia_Tools.BrimeVia_Break.Application.Helpers
+{
+    public interface ISystemTime
+    {
+        DateTime UtcNow { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace BrimeVia_Tools.BrimeVia_Break.Application.Services
+{
+    public class MessageUsageService : IMessageUsageService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BrimeVia_Tools.BrimeVia_Break.Domain.Entities
+{
+    public enum HealthResult
+    {
+        Healthy,
+        Warning,
+        Unhealthy
+    }
+}
