@@ -1,6 +1,7 @@
 // Stand-in for the desktop platform's start of the app: it sets the dispatcher, builds the app
 // through MauiProgram, gives the application, its windows and every element in them a handler
 // carrying the MauiContext, and opens and closes windows when the app asks for it.
+using Microsoft.Maui.Handlers;
 using TelroRo;
 
 namespace Host
@@ -19,12 +20,12 @@ namespace Host
             var context = new MauiContext(mauiApp.Services);
             var application = (Application)mauiApp.Services.GetRequiredService<IApplication>();
             application.Handler = new StandInHandler(context, (command, args) => OnApplicationCommand(application, context, command, args));
-            return (mauiApp, OpenWindow(application, context));
+            return (mauiApp, OpenWindow(application, context, null));
         }
 
-        private static Window OpenWindow(Application application, IMauiContext context)
+        private static Window OpenWindow(Application application, IMauiContext context, IPersistedState? state)
         {
-            var window = (Window)((IApplication)application).CreateWindow(new ActivationState(context));
+            var window = (Window)((IApplication)application).CreateWindow(state == null ? new ActivationState(context) : new ActivationState(context, state));
             window.DescendantAdded += (_, e) => Attach(e.Element, context);
             Attach(window, context);
             if (window.Page is Shell shell)
@@ -63,9 +64,9 @@ namespace Host
 
         private static void OnApplicationCommand(Application application, IMauiContext context, string command, object? args)
         {
-            if (command == nameof(IApplication.OpenWindow))
+            if (command == nameof(IApplication.OpenWindow) && args is OpenWindowRequest request)
             {
-                OpenWindow(application, context);
+                OpenWindow(application, context, request.State);
             }
             else if (command == nameof(IApplication.CloseWindow) && args is Window window)
             {
