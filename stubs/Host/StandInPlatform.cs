@@ -1,6 +1,7 @@
 // Stand-in for the desktop platform's start of the app: it sets the dispatcher, builds the app
 // through MauiProgram, gives the application, its windows and every element in them a handler
 // carrying the MauiContext, and opens and closes windows when the app asks for it.
+using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Handlers;
 using TelroRo;
 
@@ -16,6 +17,7 @@ namespace Host
         public static (MauiApp MauiApp, Window Window) Start()
         {
             DispatcherProvider.SetCurrent(Dispatcher);
+            DependencyService.Register<IFontNamedSizeService, StandInFontNamedSizes>();
             var mauiApp = MauiProgram.CreateMauiApp();
             var context = new MauiContext(mauiApp.Services);
             var application = (Application)mauiApp.Services.GetRequiredService<IApplication>();
@@ -74,5 +76,21 @@ namespace Host
                 Console.WriteLine($"Window closed: {window.Page?.Title}");
             }
         }
+    }
+
+    /// <summary>
+    /// The platform's sizes for named font sizes such as Medium.
+    /// </summary>
+    public class StandInFontNamedSizes : IFontNamedSizeService
+    {
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+        {
+            NamedSize.Micro or NamedSize.Caption => 10,
+            NamedSize.Small => 12,
+            NamedSize.Large or NamedSize.Subtitle => 20,
+            NamedSize.Title => 24,
+            NamedSize.Header => 32,
+            _ => 14
+        };
     }
 }
