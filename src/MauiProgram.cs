@@ -60,7 +60,7 @@ public static class MauiProgram
         builder.Services.AddSingleton<ILicenseServerClient, LicenseServerStandIn>();
 
         // View models and pages
-        builder.Services.AddTransient<DashboardPageViewModel>();
+        builder.Services.AddSingleton<DashboardPageViewModel>();
         builder.Services.AddTransient<StatisticsPageViewModel>();
         builder.Services.AddTransient<HealthyHabitsCoachPageViewModel>();
         builder.Services.AddTransient<FitCoachPageViewModel>();

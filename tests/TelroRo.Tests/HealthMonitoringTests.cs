@@ -76,8 +76,12 @@ public class HealthMonitoringTests
     {
         var dashboard = (DashboardPageViewModel)_app.Shell.CurrentPage.BindingContext;
         await ConfigureAsync(3, 2, 8, 3);
+        // A second visit to the Dashboard builds its page anew; the advice still opens one popup.
+        await _app.TapFlyoutItemAsync("Settings");
+        await _app.TapFlyoutItemAsync("Dashboard");
 
         await TickAsync(3, keyboard: true);
+        Assert.Single(_app.Get<IApplication>().Windows, w => ((Window)w).Page is not Shell);
         Assert.IsType<MicroBreakPopupPage>(PopupPage);
         await TickAsync(2, keyboard: false);
         Assert.Null(PopupPage);
