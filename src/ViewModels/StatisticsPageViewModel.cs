@@ -13,11 +13,11 @@ namespace TelroRo.ViewModels
         private readonly ISystemTime _systemTime;
 
         /// <summary>
-        /// Defaults are the display names, but the chart and interval types start as their enum
+        /// Defaults are the enum names of the chart and interval types, which start as their enum
         /// defaults until a selection is made.
         /// </summary>
         private DateTime _selectedDateTime = DateTime.Now;
-        private string _chartTypeSelected = "Working Time";
+        private string _chartTypeSelected = "WorkingTime";
         private string _intervalItemSelected = "Hour";
 
         private GraphDataType _chartType;

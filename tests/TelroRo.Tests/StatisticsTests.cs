@@ -4,6 +4,7 @@ using BrimeVia_Tools.BrimeVia_Break.Domain.Entities.Statistics;
 using BrimeVia_Tools.BrimeVia_Break.Infrastructure.Interfaces;
 using StandIns;
 using TelroRo.ViewModels;
+using Material = UraniumUI.Material.Controls;
 
 namespace TelroRo.Tests;
 
@@ -32,6 +33,7 @@ public class StatisticsTests
         await StoreUsageAsync();
         await _app.TapFlyoutItemAsync("Statistics");
         var viewModel = (StatisticsPageViewModel)_app.Shell.CurrentPage.BindingContext;
+        Assert.Equal("WorkingTime", ((IVisualTreeElement)_app.Shell.CurrentPage).GetVisualTreeDescendants().OfType<Material.PickerField>().First().Picker.SelectedItem);
 
         var now = DateTime.Now;
         await TestApp.WaitUntilAsync(() => viewModel.BarChartData.Count == 24);
