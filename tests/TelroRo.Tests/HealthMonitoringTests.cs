@@ -49,7 +49,9 @@ public class HealthMonitoringTests
         }
     }
 
-    private Page? PopupPage => _app.Get<IApplication>().Windows.OfType<Window>().Select(w => w.Page).SingleOrDefault(p => p is not Shell);
+    private IEnumerable<Page?> PopupPages => _app.Get<IApplication>().Windows.OfType<Window>().Select(w => w.Page).Where(p => p is not Shell);
+
+    private Page? PopupPage => PopupPages.SingleOrDefault();
 
     [Fact]
     public async Task FedActivityShowsOnTheDashboard()
@@ -81,8 +83,7 @@ public class HealthMonitoringTests
         await _app.TapFlyoutItemAsync("Dashboard");
 
         await TickAsync(3, keyboard: true);
-        Assert.Single(_app.Get<IApplication>().Windows, w => ((Window)w).Page is not Shell);
-        Assert.IsType<MicroBreakPopupPage>(PopupPage);
+        Assert.IsType<MicroBreakPopupPage>(Assert.Single(PopupPages));
         await TickAsync(2, keyboard: false);
         Assert.Null(PopupPage);
         Assert.Equal(1, dashboard.MicroBreakCount);
