@@ -130,6 +130,8 @@ namespace TelroRo.ViewModels
             catch (Exception ex) 
             {
                 Console.WriteLine(ex);
+                // No message is loaded for this number, so the next store cannot write to the old one.
+                _fitCoachMessage = null;
             }
         }
 
@@ -143,18 +145,26 @@ namespace TelroRo.ViewModels
         public ICommand PreviousAdviceMessageNumberCommand { get; }
         private async void PreviousAdviceMessageNumberCommandExecute()
         {
+            try
+            {
                 // Only when a break message is loaded
                 if (_messageNumber > 1)
                 {
+                    // Decrease the MessageNumber to get the previous message; before the store, so a
+                    // second quick tap checks the new number
+                    MessageNumber--;
+
                     // Store the previous updates
                     await StoreFitCoachMessageAsync();
-
-                    // Decrease the MessageNumber to get the previous message
-                    MessageNumber--;
 
                     // Read the message from storage
                     await UpdateBreakMessageAsync();
                 }   
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "Error storing the fitcoach message");
+            }
         }
 
         // Advice messag up, retrieve new advice message
@@ -162,20 +172,27 @@ namespace TelroRo.ViewModels
         public ICommand NextAdviceMessageNumberCommand { get; }
         private async void NextAdviceMessageNumberCommandExecute()
         {
-
+            try
+            {
                 // Break message load?
                 if (_messageNumber < MAXIMUM_FITCOACH_MESSAGE_ID)
                 {
+                    // Increase the MessageNumber to get the next message; before the store, so a
+                    // second quick tap checks the new number
+                    MessageNumber++;
+
                     // Store the previous updates
                     await StoreFitCoachMessageAsync();
 
 
-                    // Increase the MessageNumber to get the next message
-                    MessageNumber++;
-
                     // Read the message from storage
                     await UpdateBreakMessageAsync();
                 }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "Error storing the fitcoach message");
+            }
         }
 
         private void AddToFitCoachMessageWhenSelected(ExerciseView exserciseView)

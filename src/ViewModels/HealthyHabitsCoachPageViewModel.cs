@@ -57,11 +57,16 @@ namespace TelroRo.ViewModels
 
         /// <summary>
         /// Replaces the shown message with the stored one for the current id, or the default when
-        /// none is stored.
+        /// none is stored. A load overtaken by a newer id shows nothing, so the message matches the id.
         /// </summary>
         private async void UpdateBreakMessageAsync()
         {
-            var breakMessage = await _breakCoachRepository.GetBreakMessageForIdAsync(_breakCoachMessageId);
+            var breakCoachMessageId = _breakCoachMessageId;
+            var breakMessage = await _breakCoachRepository.GetBreakMessageForIdAsync(breakCoachMessageId);
+            if (breakCoachMessageId != _breakCoachMessageId)
+            {
+                return;
+            }
             if (breakMessage == null)
             {
                 Log.Warning($"BreakCoachMessage with ID {_breakCoachMessageId} not found, creating a new one.");
@@ -105,24 +110,24 @@ namespace TelroRo.ViewModels
         public ICommand PreviousMessageAdviceNumberCommand { get; }
         private async void PreviousMessageAdviceNumberCommandExecute()
         {
-            // Stops at id 1. The current message is stored before the id changes, because the
-            // store uses the message object, not the id.
+            // Stops at id 1. The id changes before the current message is stored, so a second quick
+            // tap checks the new id; the store uses the message object, not the id.
             if (_breakCoachMessageId > FIRST_BREAKCOACH_MESSAGE_ID)
             {
-                await StoreBreakCoachMessageAsync();
                 BreakCoachMessageId--;
+                await StoreBreakCoachMessageAsync();
                 UpdateBreakMessageAsync();
             }
         }
         public ICommand NextMessageAdviceNumberCommand { get; }
         private async void NextMessageAdviceNumberCommandExecute()
         {
-            // Stops at id 50; stores the current message first, then loads the message for the
-            // next id.
+            // Stops at id 50; moves to the next id, stores the current message, then loads the
+            // message for the next id.
             if (_breakCoachMessageId < MAXIMUM_BREAKCOACH_MESSAGE_ID)
             {
-                await StoreBreakCoachMessageAsync();
                 BreakCoachMessageId++;
+                await StoreBreakCoachMessageAsync();
                 UpdateBreakMessageAsync();
             }
         }

@@ -28,6 +28,7 @@ namespace TelroRo.ViewModels
         private double _microbreakDuration;
         private double _macrobreakDuration;
         private bool _enablePopup;
+        private Task _enablePopupStore = Task.CompletedTask;
         private string _errorMessage = string.Empty;
 
         public ButtonTypeView RightMouseButtonSelection { get; set; } = new ButtonTypeView();
@@ -114,6 +115,7 @@ namespace TelroRo.ViewModels
 
             // A missing popup setting reads as off.
             _enablePopup = await _configurationRepository.ReadAsync<bool?>(ConfigType.EnablePopup) ?? false;
+            OnPropertyChanged(nameof(EnablePopup));
         }
 
         /// <summary>
@@ -407,11 +409,19 @@ namespace TelroRo.ViewModels
                 if (_enablePopup == value)
                     return;
 
-                // Fire-and-forget async save
-                _ = Task.Run(async () =>
+                // Async save, not awaited; each save waits for the one before, so the last change is
+                // the one stored, and a failed save is logged.
+                _enablePopupStore = _enablePopupStore.ContinueWith(async _ =>
                 {
-                    await _configurationRepository.StoreAsync(value, ConfigType.EnablePopup);
-                });
+                    try
+                    {
+                        await _configurationRepository.StoreAsync(value, ConfigType.EnablePopup);
+                    }
+                    catch (Exception ex)
+                    {
+                        Serilog.Log.Error(ex, "Error storing the popup setting");
+                    }
+                }, TaskScheduler.Default).Unwrap();
 
                 SetProperty(ref _enablePopup, value);
             }

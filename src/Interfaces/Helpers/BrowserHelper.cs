@@ -28,9 +28,9 @@ namespace TelroRo.Interfaces.Helpers
                 // Log the exception
                 Log.Error(ex, "Failed to open URL: " + url);
 
-                // Invalid-argument and invalid-operation failures get a specific log line;
-                // anything else gets a generic one.
-                if (ex is InvalidOperationException || ex is ArgumentException)
+                // Malformed-url, invalid-argument and invalid-operation failures get a specific log
+                // line; anything else gets a generic one.
+                if (ex is InvalidOperationException || ex is ArgumentException || ex is UriFormatException)
                 {
                     // Handle the specific case of invalid URL format
                     Log.Information("The URL provided is invalid or the browser cannot be launched.");
