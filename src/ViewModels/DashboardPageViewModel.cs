@@ -252,10 +252,10 @@ namespace TelroRo.ViewModels
         private void UpdateWorkingTimeHealthCard()
         {
             // Get the total working time as span
-            TimeSpan towalWorkingTimeSpan = TimeSpan.FromSeconds(_workHealthMonitor.WorkingTimeInSeconds);
+            TimeSpan totalWorkingTimeSpan = TimeSpan.FromSeconds(_workHealthMonitor.WorkingTimeInSeconds);
 
             // Format in the current culture
-            TotalWorkingTime = string.Format(CultureInfo.CurrentCulture, _localizer["FormatDateTime"].Value, towalWorkingTimeSpan.Hours, towalWorkingTimeSpan.Minutes, towalWorkingTimeSpan.Seconds);
+            TotalWorkingTime = string.Format(CultureInfo.CurrentCulture, _localizer["FormatDateTime"].Value, totalWorkingTimeSpan.Hours, totalWorkingTimeSpan.Minutes, totalWorkingTimeSpan.Seconds);
 
             // Update the workingtime containers
             ObservableCollection<WorkingTimeModel> NewWorkingtimeData = new ObservableCollection<WorkingTimeModel>();

@@ -42,7 +42,7 @@ namespace TelroRo.ViewModels
         private int _messageNumber = 1;
         private FitCoachMessage? _fitCoachMessage;
 
-        private List<ExerciseView> _exersises = [.. Array.Empty<ExerciseView>()];
+        private List<ExerciseView> _exercises = [.. Array.Empty<ExerciseView>()];
 
         // Class properties
         public int MessageNumber
@@ -53,8 +53,8 @@ namespace TelroRo.ViewModels
 
         public List<ExerciseView> Exercises
         {
-            get => _exersises;
-            set => SetProperty(ref _exersises, value);
+            get => _exercises;
+            set => SetProperty(ref _exercises, value);
         }
 
         // Class constructor
@@ -195,11 +195,11 @@ namespace TelroRo.ViewModels
             }
         }
 
-        private void AddToFitCoachMessageWhenSelected(ExerciseView exserciseView)
+        private void AddToFitCoachMessageWhenSelected(ExerciseView exerciseView)
         {
-            if(exserciseView.IsSelected == true) 
+            if(exerciseView.IsSelected == true) 
             {
-                _fitCoachMessage?.Excersises.Add(exserciseView.Exercise);
+                _fitCoachMessage?.Excersises.Add(exerciseView.Exercise);
             }
         }
 
@@ -212,7 +212,7 @@ namespace TelroRo.ViewModels
                 // Rebuilds the exercise list from the current checkboxes, so the stored selection
                 // always mirrors the UI.
                 _fitCoachMessage.Excersises.Clear();
-                _exersises.ForEach(e => AddToFitCoachMessageWhenSelected(e));
+                _exercises.ForEach(e => AddToFitCoachMessageWhenSelected(e));
 
                 // A message with no selected exercises is deleted instead of stored.
                 if (_fitCoachMessage.Excersises.Count() == 0)

@@ -21,9 +21,9 @@ namespace TelroRo.Components.Settings
             };
         }
 
-        public string SettingsBreakDurationName => "Time for micro break (min):";
+        public string SettingsHealthDurationName => "Time for micro break (min):";
 
-        public string SettingsHealthDurationName => "Time for micro break (sec):";
+        public string SettingsBreakDurationName => "Time for micro break (sec):";
 
         public int SettingsHealthTimeDurationInMinutes
         {
