@@ -39,7 +39,7 @@ namespace TelroRo.ViewModels
         // Class variables
         // Message data
         private string _groupSelectionText = string.Empty;
-        private int _messageNumber = 1;
+        private int _messageNumber = FIRST_FITCOACH_MESSAGE_ID;
         private FitCoachMessage? _fitCoachMessage;
 
         private List<ExerciseView> _exercises = [.. Array.Empty<ExerciseView>()];
@@ -148,7 +148,7 @@ namespace TelroRo.ViewModels
             try
             {
                 // Only when a break message is loaded
-                if (_messageNumber > 1)
+                if (_messageNumber > FIRST_FITCOACH_MESSAGE_ID)
                 {
                     // Decrease the MessageNumber to get the previous message; before the store, so a
                     // second quick tap checks the new number

@@ -81,7 +81,7 @@ namespace TelroRo.ViewModels
             {
                 // Writes fields directly, bypassing the 1 to 240 check in the setters; the change
                 // is notified below. For example 1800 seconds becomes 30 minutes.
-                _microbreakTime = microbreakConfig.MaxWorkTimeInSeconds / 60; // convert to minutes
+                _microbreakTime = microbreakConfig.MaxWorkTimeInSeconds / ONE_MINUTE_IN_SECONDS; // convert to minutes
                 // The break duration is kept as stored, with no unit conversion.
                 _microbreakDuration = microbreakConfig.MinimalDurationOfBreak;
             }
@@ -93,7 +93,7 @@ namespace TelroRo.ViewModels
             var macrobreakConfig = await _configurationRepository.ReadAsync<HealthTimerConfig>(ConfigType.Macrobreak);
             if (macrobreakConfig != null)
             {
-                _macrobreakTime = macrobreakConfig.MaxWorkTimeInSeconds / 60;
+                _macrobreakTime = macrobreakConfig.MaxWorkTimeInSeconds / ONE_MINUTE_IN_SECONDS;
                 _macrobreakDuration = macrobreakConfig.MinimalDurationOfBreak;
             }
             else
@@ -239,7 +239,7 @@ namespace TelroRo.ViewModels
         {
             var newMicrobreakConfig = new HealthTimerConfig()
             {
-                MaxWorkTimeInSeconds = _microbreakTime * 60, // Convert to seconds
+                MaxWorkTimeInSeconds = _microbreakTime * ONE_MINUTE_IN_SECONDS, // Convert to seconds
                 MinimalDurationOfBreak = _microbreakDuration
             };
             await _configurationRepository.StoreAsync(newMicrobreakConfig, ConfigType.Microbreak);
@@ -253,7 +253,7 @@ namespace TelroRo.ViewModels
         {
             var newMacrobreakConfig = new HealthTimerConfig()
             {
-                MaxWorkTimeInSeconds = _macrobreakTime * 60, // Convert to seconds
+                MaxWorkTimeInSeconds = _macrobreakTime * ONE_MINUTE_IN_SECONDS, // Convert to seconds
                 MinimalDurationOfBreak = _macrobreakDuration
             };
 
