@@ -42,7 +42,7 @@ namespace TelroRo.ViewModels
         private int _messageNumber = FIRST_FITCOACH_MESSAGE_ID;
         private FitCoachMessage? _fitCoachMessage;
 
-        private List<ExerciseView> _exercises = [.. Array.Empty<ExerciseView>()];
+        private List<ExerciseView> _exercises = [];
 
         // Class properties
         public int MessageNumber

@@ -20,8 +20,6 @@ public partial class SettingsHealthTimer : ContentView
 
         // With no handler or no registration this gives null, and the view is left without a
         // binding context.
-        var viewModel = (SettingsHealthTimerModel)serviceProvider?.GetService<SettingsHealthTimerModel>();
-
-        BindingContext = viewModel;
+        BindingContext = serviceProvider?.GetService<SettingsHealthTimerModel>();
     }
 }
